@@ -10,6 +10,7 @@ using Aspose.Email.Outlook.Pst;
 using Aspose.Email.Mail;
 using System.Text.RegularExpressions;
 using Aspose.Email.Outlook;
+using LumiSoft.Net.Mime;
 
 namespace MBOXtoEMLConverter
 {

@@ -1,4 +1,5 @@
 using Aspose.Email.Outlook.Pst;
+using LumiSoft.Net.Mime;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
