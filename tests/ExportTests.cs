@@ -38,7 +38,7 @@ namespace MBOXtoEMLConverter.Tests
         // Builds the export form as the start does, picks the format and the destination, presses Ok and closes the boxes.
         static ExportOSTtoPSTData Export(string source, string format, out string destination)
         {
-            string target = destination = source + "-out";
+            string target = destination = Directory.CreateDirectory(source + "-out").FullName;
             ExportOSTtoPSTData form = Ui.Run(() =>
             {
                 ExportOSTtoPSTData f = Program.CreateExportForm(source);
