@@ -110,14 +110,12 @@ namespace Aspose.Email.Outlook
         {
             if (options == Aspose.Email.Mail.SaveOptions.DefaultHtml)
                 File.WriteAllText(path, ToHtml(), new UTF8Encoding(false));
-            else if (options == Aspose.Email.Mail.SaveOptions.DefaultEml)
+            else
             {
                 MimeMessage mime = ToMime();
                 using (var stream = File.Create(path))
                     mime.WriteTo(stream);
             }
-            else
-                Save(path);
         }
 
         private MimeMessage ToMime()

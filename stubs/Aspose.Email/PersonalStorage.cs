@@ -106,7 +106,7 @@ namespace Aspose.Email.Outlook.Pst
             return folder;
         }
 
-        private static string OneLine(string text)
+        internal static string OneLine(string text)
         {
             return (text ?? "").Replace("\r", " ").Replace("\n", " ");
         }
@@ -166,7 +166,7 @@ namespace Aspose.Email.Outlook.Pst
 
         private void Write()
         {
-            var text = new StringBuilder("Store: " + Store.DisplayName.Replace("\r", " ").Replace("\n", " ") + "\n");
+            var text = new StringBuilder(FolderInfo.OneLine("Store: " + Store.DisplayName) + "\n");
             RootFolder.Write(text);
             File.WriteAllText(path, text.ToString(), new UTF8Encoding(false));
         }

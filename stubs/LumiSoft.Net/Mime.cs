@@ -68,6 +68,10 @@ namespace LumiSoft.Net.Mime
 
         public void ToFile(string fileName)
         {
+            foreach (MimeEntity entity in MimeEntities)
+            {
+                entity.WriteAddresses();
+            }
             var options = new FormatOptions { NewLineFormat = NewLineFormat.Dos };
             using (FileStream stream = File.Create(fileName))
             {
@@ -293,27 +297,21 @@ namespace LumiSoft.Net.Mime
                     parsed.Mailboxes.ToList().ForEach(mailbox => list.Add(new MailboxAddress(mailbox)));
                 }
                 addressLists[id] = list;
-                list.Changed += () => WriteAddresses(id, list);
             }
             return list;
         }
 
-        // The entity keeps the list: addresses added after the assignment go into the header too.
+        // The entity keeps the list: addresses added after the assignment go into the header when it is written.
         private void SetAddresses(HeaderId id, AddressList list)
         {
             addressLists[id] = list;
-            WriteAddresses(id, list);
-            if (list != null)
-            {
-                list.Changed += () => WriteAddresses(id, list);
-            }
         }
 
-        private void WriteAddresses(HeaderId id, AddressList list)
+        internal void WriteAddresses()
         {
-            if (addressLists[id] == list)
+            foreach (KeyValuePair<HeaderId, AddressList> pair in addressLists)
             {
-                SetHeader(id, list == null || list.Count == 0 ? null : list.ToInternetAddressList().ToString());
+                SetHeader(pair.Key, pair.Value == null || pair.Value.Count == 0 ? null : pair.Value.ToInternetAddressList().ToString());
             }
         }
     }
@@ -334,8 +332,6 @@ namespace LumiSoft.Net.Mime
     {
         private readonly List<MailboxAddress> mailboxes = new List<MailboxAddress>();
 
-        internal event Action Changed;
-
         public int Count => mailboxes.Count;
 
         public MailboxAddress this[int index] => mailboxes[index];
@@ -343,7 +339,6 @@ namespace LumiSoft.Net.Mime
         public void Add(MailboxAddress address)
         {
             mailboxes.Add(address);
-            Changed?.Invoke();
         }
 
         internal InternetAddressList ToInternetAddressList() =>
