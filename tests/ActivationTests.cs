@@ -42,7 +42,8 @@ namespace MBOXtoEMLConverter.Tests
         public void DialogShowsMachineId()
         {
             string board = "/sys/class/dmi/id/board_serial";
-            string id = (File.Exists(board) && File.ReadAllText(board).Trim() != "" ? File.ReadAllText(board) : File.ReadAllText("/etc/machine-id")).Trim();
+            string id = File.Exists(board) ? File.ReadAllText(board).Trim() : "";
+            id = id != "" ? id : File.ReadAllText("/etc/machine-id").Trim();
             ActivationForm form = Open();
             Assert.Contains(id, Ui.Run(() => Ui.Find<Label>(form, "lb_offline_activation").Text));
         }

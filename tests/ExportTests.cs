@@ -54,12 +54,19 @@ namespace MBOXtoEMLConverter.Tests
             return form;
         }
 
+        // Exports the three-message mailbox and returns the mailbox's output folder, which holds one file a message.
+        static string ExportThree(string format, string pattern)
+        {
+            Export(Source(Three), format, out string destination);
+            string folder = Path.Combine(destination, "Inbox.mbox");
+            Assert.Equal(3, Directory.GetFiles(folder, pattern).Length);
+            return folder;
+        }
+
         [Fact]
         public void EmlFilesHoldEachMessage()
         {
-            Export(Source(Three), "EML File", out string destination);
-            string folder = Path.Combine(destination, "Inbox.mbox");
-            Assert.Equal(3, Directory.GetFiles(folder, "*.eml").Length);
+            string folder = ExportThree("EML File", "*.eml");
             MimeMessage message = MimeMessage.Load(Path.Combine(folder, "Quarterlyreport.eml"));
             Assert.Equal("Quarterly report", message.Subject);
             Assert.Equal("alice@example.com", message.From.Mailboxes.Single().Address);
@@ -76,9 +83,7 @@ namespace MBOXtoEMLConverter.Tests
         [Fact]
         public void MsgFilesHoldEachMessage()
         {
-            Export(Source(Three), "MSG File", out string destination);
-            string folder = Path.Combine(destination, "Inbox.mbox");
-            Assert.Equal(3, Directory.GetFiles(folder, "*.msg").Length);
+            string folder = ExportThree("MSG File", "*.msg");
             string text = MsgText(Path.Combine(folder, "Lunchplans.msg"));
             Assert.Contains("Lunch plans", text);
             Assert.Contains("dave@example.com", text);
@@ -88,9 +93,7 @@ namespace MBOXtoEMLConverter.Tests
         [Fact]
         public void HtmlFilesHoldEachMessage()
         {
-            Export(Source(Three), "HTML File", out string destination);
-            string folder = Path.Combine(destination, "Inbox.mbox");
-            Assert.Equal(3, Directory.GetFiles(folder, "*.html").Length);
+            string folder = ExportThree("HTML File", "*.html");
             string html = File.ReadAllText(Path.Combine(folder, "Holidayphotos.html"));
             Assert.Contains("Holiday photos", html);
             Assert.Contains("frank@example.com", html);
