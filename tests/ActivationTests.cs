@@ -28,11 +28,6 @@ namespace MBOXtoEMLConverter.Tests
             });
         }
 
-        static void Click(Form form, string button)
-        {
-            Ui.Post(() => Ui.Find<Button>(form, button).PerformClick());
-        }
-
         static void AssertNoKeySaved()
         {
             Assert.Null(Registry.CurrentUser.OpenSubKey(ObfuscatedStrings.Get(1880)));
@@ -54,12 +49,12 @@ namespace MBOXtoEMLConverter.Tests
             ActivationForm form = Open();
             Ui.Run(() => Ui.Find<TextBox>(form, "lb_machine_id").Text = "buyer@example.com");
             Ui.Run(() => Ui.Find<TextBox>(form, "tb_serial_number").Text = "SERIAL-1");
-            Click(form, "btn_send_serial_no");
+            Ui.Press(form, "btn_send_serial_no");
             Assert.Equal(ObfuscatedStrings.Get(3052), Ui.CloseMessageBox());
             AssertNoKeySaved();
 
             Ui.Run(() => Ui.Find<TextBox>(form, "lb_machine_id").Text = "");
-            Click(form, "btn_send_serial_no");
+            Ui.Press(form, "btn_send_serial_no");
             Assert.Equal("Please enter email id", Ui.CloseMessageBox());
         }
 
@@ -71,8 +66,8 @@ namespace MBOXtoEMLConverter.Tests
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lic");
             File.WriteAllText(file, (string)typeof(ActivationForm).GetMethod("EncryptString", Hidden).Invoke(null, new object[] { form.CompressString(xml) }));
 
-            Click(form, "btn_offline_activation");
-            object dialog = typeof(CommonDialog).GetNestedType("DialogForm", Hidden).GetField("owner", Hidden).GetValue(Ui.WaitForForm("DialogForm"));
+            Ui.Press(form, "btn_offline_activation");
+            object dialog = Ui.WaitForDialog();
             Ui.Run(() =>
             {
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Hidden).GetValue(dialog)).Text = file;
@@ -89,7 +84,7 @@ namespace MBOXtoEMLConverter.Tests
             ActivationForm form = Open();
             form.lc.serial_no = "SERIAL-3";
             form.lc.email_id = "buyer@example.com";
-            Click(form, "btn_online_activation");
+            Ui.Press(form, "btn_online_activation");
             Assert.Equal("Serial SERIAL-3 is not registered for product MBOXtoEMLConverter.", Ui.CloseMessageBox());
         }
     }

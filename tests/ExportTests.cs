@@ -35,19 +35,34 @@ namespace MBOXtoEMLConverter.Tests
             return source;
         }
 
-        // Builds the export form as the start does, picks the format and the destination, presses Ok and closes the boxes.
+        // Builds the export form as the start does and shows it.
+        static ExportOSTtoPSTData Open(string source)
+        {
+            return Ui.Run(() =>
+            {
+                ExportOSTtoPSTData form = Program.CreateExportForm(source);
+                form.Show();
+                return form;
+            });
+        }
+
+        // Opens the export form, picks the format, browses to the destination, presses Ok and closes the boxes.
         static ExportOSTtoPSTData Export(string source, string format, out string destination)
         {
             string target = destination = Directory.CreateDirectory(source + "-out").FullName;
-            ExportOSTtoPSTData form = Ui.Run(() =>
+            ExportOSTtoPSTData form = Open(source);
+            Ui.Run(() => Ui.Find<ComboBox>(form, "cmbPSTVersion").SelectedItem = format);
+            ManualResetEvent browsed = Ui.Press(form, "btnBrowse");
+            FolderBrowserDialog dialog = (FolderBrowserDialog)Ui.WaitForDialog();
+            Ui.Run(() =>
             {
-                ExportOSTtoPSTData f = Program.CreateExportForm(source);
-                f.Show();
-                Ui.Find<ComboBox>(f, "cmbPSTVersion").SelectedItem = format;
-                typeof(ExportOSTtoPSTData).GetField("toPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, target);
-                return f;
+                dialog.SelectedPath = target;
+                ((Button)typeof(FolderBrowserDialog).GetField("okButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+                return 0;
             });
-            Ui.Post(() => Ui.Find<Button>(form, "btnOk").PerformClick());
+            Assert.True(browsed.WaitOne(10000));
+            Assert.Equal(target, Ui.Run(() => Ui.Find<TextBox>(form, "txtExportPath").Text));
+            Ui.Press(form, "btnOk");
             Assert.Contains("unregistered version", Ui.CloseMessageBox());
             Assert.Equal("Export completed successfully...", Ui.CloseMessageBox());
             Ui.Run(() => { form.Close(); return 0; });
@@ -164,6 +179,20 @@ namespace MBOXtoEMLConverter.Tests
             Assert.Contains("<b>HTML</b>", MimeMessage.Load(Path.Combine(folder, "HTMLonly.eml")).HtmlBody);
 
             Assert.Equal(new[] { false, false, true, false }, form.FolderList[0].MessageHeaderList.Select(h => h.Att).ToArray());
+        }
+
+        [Fact]
+        public void CancelAsksBeforeClosing()
+        {
+            ExportOSTtoPSTData form = Open(Source(Three));
+            ManualResetEvent pressed = Ui.Press(form, "btnCancel");
+            Assert.Equal("Do you want to stop the export?", Ui.CloseMessageBox("No"));
+            Assert.True(pressed.WaitOne(10000));
+            Assert.True(Ui.Run(() => form.Visible));
+            pressed = Ui.Press(form, "btnCancel");
+            Ui.CloseMessageBox("Yes");
+            Assert.True(pressed.WaitOne(10000));
+            Assert.True(Ui.Run(() => form.IsDisposed));
         }
 
         // The text properties of an Outlook .msg file, read with OpenMcdf.

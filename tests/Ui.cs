@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -35,6 +36,14 @@ namespace MBOXtoEMLConverter.Tests
 
         public static void Post(Action action) => Invoker.BeginInvoke(action);
 
+        // Presses a button without waiting for it; the event is set once its click has returned.
+        public static ManualResetEvent Press(Form form, string button)
+        {
+            ManualResetEvent done = new ManualResetEvent(false);
+            Post(() => { Find<Button>(form, button).PerformClick(); done.Set(); });
+            return done;
+        }
+
         public static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
 
         public static Form WaitForForm(string typeName, int seconds = 120)
@@ -50,12 +59,26 @@ namespace MBOXtoEMLConverter.Tests
             throw new TimeoutException("No " + typeName + " opened");
         }
 
-        // Waits for the next message box, closes it and returns what it says.
-        public static string CloseMessageBox()
+        // The common dialog (FolderBrowserDialog, OpenFileDialog) whose form opens next.
+        public static object WaitForDialog() => typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic).GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(WaitForForm("DialogForm"));
+
+        // Waits for the next message box, closes it (or presses its button of that text) and returns what it says.
+        public static string CloseMessageBox(string button = null)
         {
             Form box = WaitForForm("MessageBoxForm");
-            string text = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
-            Run(() => { box.Close(); return 0; });
+            string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+            Run(() =>
+            {
+                if (button == null)
+                {
+                    box.Close();
+                }
+                else
+                {
+                    box.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
+                }
+                return 0;
+            });
             for (int i = 0; i < 100 && Run(() => Application.OpenForms.Cast<Form>().Contains(box)); i++)
             {
                 Thread.Sleep(50);
