@@ -46,8 +46,8 @@ namespace MBOXtoEMLConverter.Tests
             });
         }
 
-        // Opens the export form, picks the format, browses to the destination, presses Ok and closes the boxes.
-        static ExportOSTtoPSTData Export(string source, string format, out string destination)
+        // Opens the export form, picks the format, browses to the destination, presses Ok and closes the first box.
+        static ExportOSTtoPSTData Start(string source, string format, out string destination)
         {
             string target = destination = Directory.CreateDirectory(source + "-out").FullName;
             ExportOSTtoPSTData form = Open(source);
@@ -64,6 +64,13 @@ namespace MBOXtoEMLConverter.Tests
             Assert.Equal(target, Ui.Run(() => Ui.Find<TextBox>(form, "txtExportPath").Text));
             Ui.Press(form, "btnOk");
             Assert.Contains("unregistered version", Ui.CloseMessageBox());
+            return form;
+        }
+
+        // Exports as Start does, then closes the success box and the form.
+        static ExportOSTtoPSTData Export(string source, string format, out string destination)
+        {
+            ExportOSTtoPSTData form = Start(source, format, out destination);
             Assert.Equal("Export completed successfully...", Ui.CloseMessageBox());
             Ui.Run(() => { form.Close(); return 0; });
             return form;
@@ -158,6 +165,11 @@ namespace MBOXtoEMLConverter.Tests
             // A mailbox of a single message lands directly in the destination.
             Export(Source(Message("a@example.com", "b@example.com", "Single one", "Only body")), "EML File", out destination);
             Assert.True(File.Exists(Path.Combine(destination, "Singleone.eml")));
+
+            // Messages that share a subject keep a file each, named without the characters that a file name can't hold.
+            Export(Source(Message("a@example.com", "b@example.com", "Lunch plans", "First"), Message("a@example.com", "b@example.com", "Lunch plans", "Second"), Message("a@example.com", "b@example.com", "Why? <now>", "Third")), "EML File", out destination);
+            string[] names = Directory.GetFiles(Path.Combine(destination, "Inbox.mbox")).Select(Path.GetFileName).ToArray();
+            Assert.Equal(new[] { "Lunchplans(2).eml", "Lunchplans.eml", "Whynow.eml" }.OrderBy(n => n), names.OrderBy(n => n));
         }
 
         [Fact]
@@ -179,6 +191,15 @@ namespace MBOXtoEMLConverter.Tests
             Assert.Contains("<b>HTML</b>", MimeMessage.Load(Path.Combine(folder, "HTMLonly.eml")).HtmlBody);
 
             Assert.Equal(new[] { false, false, true, false }, form.FolderList[0].MessageHeaderList.Select(h => h.Att).ToArray());
+
+            // A message that can't be read is skipped, the last line of the mailbox is kept, and the mailbox is let go.
+            string source = Source(Message("a@example.com", "b@example.com", "Before", "First body"), "not a header line\n", Message("c@example.com", "d@example.com", "After", "Last line"));
+            string mailbox = Path.Combine(source, "Inbox.mbox");
+            File.WriteAllText(mailbox, File.ReadAllText(mailbox).TrimEnd());
+            Export(source, "EML File", out destination);
+            Assert.True(File.Exists(Path.Combine(destination, "Inbox.mbox", "Before.eml")));
+            Assert.Contains("Last line", MimeMessage.Load(Path.Combine(destination, "Inbox.mbox", "After.eml")).TextBody);
+            new FileStream(mailbox, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]
@@ -193,6 +214,16 @@ namespace MBOXtoEMLConverter.Tests
             Ui.CloseMessageBox("Yes");
             Assert.True(pressed.WaitOne(10000));
             Assert.True(Ui.Run(() => form.IsDisposed));
+
+            // Yes during an export stops it: nothing is written and no box follows.
+            string[] many = Enumerable.Range(1, 3000).Select(i => Message("a@example.com", "b@example.com", "Message " + i, "Body " + i)).ToArray();
+            form = Start(Source(many), "EML File", out string destination);
+            pressed = Ui.Press(form, "btnCancel");
+            Ui.CloseMessageBox("Yes");
+            Assert.True(pressed.WaitOne(10000));
+            Thread.Sleep(1000);
+            Assert.Empty(Directory.GetFiles(destination, "*", SearchOption.AllDirectories));
+            Assert.DoesNotContain("MessageBoxForm", Ui.Run(() => Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name).ToArray()));
         }
 
         // The text properties of an Outlook .msg file, read with OpenMcdf.

@@ -131,7 +131,7 @@ namespace MBOXtoEMLConverter
                     CreatePST(getPSTPath(toPath), DestinationStoreName);
                     foreach (clsFolderList tempFolderList in FolderList)
                     {
-                        if (tempFolderList.TreeNode.Checked)
+                        if (tempFolderList.TreeNode.Checked && isexport == 0)
                         {
                             string sourcePath = "";
                             msgList = new List<Mime>();
@@ -172,6 +172,10 @@ namespace MBOXtoEMLConverter
                                             {
                                                 counti++;
                                                 if (SoftwareAs != @"TRIAL" && counti > 30)
+                                                {
+                                                    break;
+                                                }
+                                                if (isexport == 1)
                                                 {
                                                     break;
                                                 }
@@ -282,7 +286,7 @@ namespace MBOXtoEMLConverter
                 {
                     foreach (clsFolderList tempFolderList in FolderList)
                     {
-                        if (tempFolderList.TreeNode.Checked)
+                        if (tempFolderList.TreeNode.Checked && isexport == 0)
                         {
                             string sourcePath = "";
                             msgList = new List<Mime>();
@@ -323,6 +327,10 @@ namespace MBOXtoEMLConverter
                                             {
                                                 counti++;
                                                 if (SoftwareAs != @"TRIAL" && counti > 30)
+                                                {
+                                                    break;
+                                                }
+                                                if (isexport == 1)
                                                 {
                                                     break;
                                                 }
@@ -406,7 +414,7 @@ namespace MBOXtoEMLConverter
 
                                                         }
                                                     }
-                                                    string fileName = msg.Subject.Replace(":", "").Replace("\\", "").Replace("/", "").Replace(" ", "");
+                                                    string fileName = GetUniqueFileName(sOutPutFolder, msg.Subject, ".msg");
                                                     msg.Save(sOutPutFolder + "\\" + fileName + ".msg");
                                                     if (lblProcess.InvokeRequired)
                                                         lblProcess.Invoke(new MethodInvoker(delegate { prgbarExport.Value = counti; lblProcess.Text = @"ProcessSub No." + counti + @", Subject:" + subject + @".."; }));
@@ -433,7 +441,7 @@ namespace MBOXtoEMLConverter
                 {
                     foreach (clsFolderList tempFolderList in FolderList)
                     {
-                        if (tempFolderList.TreeNode.Checked)
+                        if (tempFolderList.TreeNode.Checked && isexport == 0)
                         {
                             string sourcePath = "";
                             msgList = new List<Mime>();
@@ -474,6 +482,10 @@ namespace MBOXtoEMLConverter
                                             {
                                                 counti++;
                                                 if (SoftwareAs != @"TRIAL" && counti > 30)
+                                                {
+                                                    break;
+                                                }
+                                                if (isexport == 1)
                                                 {
                                                     break;
                                                 }
@@ -557,7 +569,7 @@ namespace MBOXtoEMLConverter
 
                                                         }
                                                     }
-                                                    string fileName = msg.Subject.Replace(":", "").Replace("\\", "").Replace("/", "").Replace(" ", "");
+                                                    string fileName = GetUniqueFileName(sOutPutFolder, msg.Subject, ".eml");
                                                     msg.Save(sOutPutFolder + "\\" + fileName + ".eml", SaveOptions.DefaultEml);
                                                     if (lblProcess.InvokeRequired)
                                                         lblProcess.Invoke(new MethodInvoker(delegate { prgbarExport.Value = counti; lblProcess.Text = @"ProcessSub No." + counti + @", Subject:" + subject + @".."; }));
@@ -584,7 +596,7 @@ namespace MBOXtoEMLConverter
                 {
                     foreach (clsFolderList tempFolderList in FolderList)
                     {
-                        if (tempFolderList.TreeNode.Checked)
+                        if (tempFolderList.TreeNode.Checked && isexport == 0)
                         {
                             string sourcePath = "";
                             msgList = new List<Mime>();
@@ -625,6 +637,10 @@ namespace MBOXtoEMLConverter
                                             {
                                                 counti++;
                                                 if (SoftwareAs != @"TRIAL" && counti > 30)
+                                                {
+                                                    break;
+                                                }
+                                                if (isexport == 1)
                                                 {
                                                     break;
                                                 }
@@ -708,7 +724,7 @@ namespace MBOXtoEMLConverter
 
                                                         }
                                                     }
-                                                    string fileName = msg.Subject.Replace(":", "").Replace("\\", "").Replace("/", "").Replace(" ", "");
+                                                    string fileName = GetUniqueFileName(sOutPutFolder, msg.Subject, ".html");
                                                     msg.Save(sOutPutFolder + "\\" + fileName + ".html", SaveOptions.DefaultHtml);
                                                     if (lblProcess.InvokeRequired)
                                                         lblProcess.Invoke(new MethodInvoker(delegate { prgbarExport.Value = counti; lblProcess.Text = @"ProcessSub No." + counti + @", Subject:" + subject + @".."; }));
@@ -730,6 +746,11 @@ namespace MBOXtoEMLConverter
                             }
                         }
                     }
+                }
+                if (isexport == 1)
+                {
+                    ReleaseStore();
+                    return;
                 }
                 if (btnOk.InvokeRequired)
                     btnOk.Invoke(new MethodInvoker(delegate { btnOk.Enabled = true; MessageBox.Show(@"Export completed successfully...", @"MBOX to PST Converter"); }));
@@ -755,6 +776,18 @@ namespace MBOXtoEMLConverter
                     return reader.ReadToEnd();
                 }
             }
+        }
+
+        // The subject without the characters that a file name can't hold, numbered when the folder has it already.
+        private static string GetUniqueFileName(string folder, string subject, string extension)
+        {
+            string name = Regex.Replace(subject, "[\\x00-\\x20\"*/:<>?\\\\|]", "");
+            string fileName = name;
+            for (int copy = 2; File.Exists(folder + "\\" + fileName + extension); copy++)
+            {
+                fileName = name + "(" + copy + ")";
+            }
+            return fileName;
         }
 
         public void GetMessageHeader(Mime tempmime, MapiMessage msg)
@@ -1570,7 +1603,7 @@ namespace MBOXtoEMLConverter
                             {
                                 string ext = item.Extension;
 
-                                if (ext == @".eml")
+                                if (ext == @".eml" && isexport == 0)
                                 {
                                     try
                                     {
@@ -1753,13 +1786,17 @@ namespace MBOXtoEMLConverter
                     StringBuilder sb = new StringBuilder();
                     int _counts = 0;
                     clsMessageHeader tmpheader = null;
-                    while (!streamReader.EndOfStream)
+                    while (!streamReader.EndOfStream && isexport == 0)
                     {
                         line = streamReader.ReadLine();
                         if (line.StartsWith("From ") || streamReader.EndOfStream)
                         {
                             if (!firstLine)
                             {
+                                if (!line.StartsWith("From "))
+                                {
+                                    sb.AppendLine(line);
+                                }
                                 string msg = sb.ToString();
                                 string fnum = _counts.ToString("0000");
                                 string fullfile = toDirectory + fnum + ".eml";
@@ -1771,7 +1808,15 @@ namespace MBOXtoEMLConverter
                                 string subject = "";
                                 string Time = "";
                                 Mime tmpmim = new Mime();
-                                tmpmim = Mime.Parse(fullfile);
+                                try
+                                {
+                                    tmpmim = Mime.Parse(fullfile);
+                                }
+                                catch
+                                {
+                                    sb.Remove(0, sb.Length);
+                                    continue;
+                                }
                                 msgList.Add(tmpmim);
                                 tmpheader = new clsMessageHeader();
                                 MimeEntity[] tempattEntity = tmpmim.MimeEntities;
@@ -1937,13 +1982,15 @@ namespace MBOXtoEMLConverter
                         sb.AppendLine(line);
                         firstLine = false;
                     }
+                    streamReader.Close();
                     folderInfo.MessageList = msgList;
                     folderInfo.MessageHeaderList = msgheaderList;
                 }
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message);
+                if (isexport == 0)
+                    MessageBox.Show(ex.Message);
             }
         }
 
@@ -1993,6 +2040,7 @@ namespace MBOXtoEMLConverter
         #endregion
         private void ExportOSTtoPSTData_FormClosing(object sender, FormClosingEventArgs e)
         {
+            isexport = 1;
             try
             {
                 if (thread.ThreadState.ToString() == System.Threading.ThreadState.Running.ToString() && thread != null)
