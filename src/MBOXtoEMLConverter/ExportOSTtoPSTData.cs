@@ -197,7 +197,7 @@ namespace MBOXtoEMLConverter
 
                                                         }
 
-                                                        for (int tempCountA = tempMessage.Attachments.Length, v = 0; v < tempCountA; v++)
+                                                        for (int attachmentCount = tempMessage.Attachments.Length, v = 0; v < attachmentCount; v++)
                                                         {
                                                             if (tempMessage.Attachments[v].ContentDisposition_FileName != null)
                                                             {
@@ -352,7 +352,7 @@ namespace MBOXtoEMLConverter
 
                                                         }
 
-                                                        for (int tempCountA = tempMessage.Attachments.Length, v = 0; v < tempCountA; v++)
+                                                        for (int attachmentCount = tempMessage.Attachments.Length, v = 0; v < attachmentCount; v++)
                                                         {
                                                             if (tempMessage.Attachments[v].ContentDisposition_FileName != null)
                                                             {
@@ -507,7 +507,7 @@ namespace MBOXtoEMLConverter
 
                                                         }
 
-                                                        for (int tempCountA = tempMessage.Attachments.Length, v = 0; v < tempCountA; v++)
+                                                        for (int attachmentCount = tempMessage.Attachments.Length, v = 0; v < attachmentCount; v++)
                                                         {
                                                             if (tempMessage.Attachments[v].ContentDisposition_FileName != null)
                                                             {
@@ -662,7 +662,7 @@ namespace MBOXtoEMLConverter
 
                                                         }
 
-                                                        for (int tempCountA = tempMessage.Attachments.Length, v = 0; v < tempCountA; v++)
+                                                        for (int attachmentCount = tempMessage.Attachments.Length, v = 0; v < attachmentCount; v++)
                                                         {
                                                             if (tempMessage.Attachments[v].ContentDisposition_FileName != null)
                                                             {
@@ -795,13 +795,13 @@ namespace MBOXtoEMLConverter
             MimeEntity[] tempMessage1 = tempmime.MimeEntities;
             if (tempMessage1 != null)
             {
-                for (int tempCountB = tempMessage1.Length, E = 0; E < tempCountB; E++)
+                for (int entityCount = tempMessage1.Length, E = 0; E < entityCount; E++)
                 {
                     if (tempMessage1[E].From != null)
                     {
                         try
                         {
-                            for (int tempCountF = tempMessage1[E].From.Count, F = 0; F < tempCountF; F++)
+                            for (int fromCount = tempMessage1[E].From.Count, F = 0; F < fromCount; F++)
                             {
                                 if (tempMessage1[E].From[F] != null)
                                 {
@@ -831,7 +831,7 @@ namespace MBOXtoEMLConverter
                     {
                         try
                         {
-                            for (int tempCountG = tempMessage1[E].Cc.Count, F = 0; F < tempCountG; F++)
+                            for (int ccCount = tempMessage1[E].Cc.Count, F = 0; F < ccCount; F++)
                             {
                                 if (tempMessage1[E].Cc[F] != null)
                                 {
@@ -857,7 +857,7 @@ namespace MBOXtoEMLConverter
                     {
                         try
                         {
-                            for (int tempCountH = tempMessage1[E].Bcc.Count, F = 0; F < tempCountH; F++)
+                            for (int bccCount = tempMessage1[E].Bcc.Count, F = 0; F < bccCount; F++)
                             {
                                 if (tempMessage1[E].Bcc[F] != null)
                                 {
@@ -884,7 +884,7 @@ namespace MBOXtoEMLConverter
                     {
                         try
                         {
-                            for (int tempCountI = tempMessage1[E].To.Count, F = 0; F < tempCountI; F++)
+                            for (int toCount = tempMessage1[E].To.Count, F = 0; F < toCount; F++)
                             {
                                 if (tempMessage1[E].To[F] != null)
                                 {
@@ -1627,7 +1627,7 @@ namespace MBOXtoEMLConverter
                                                 {
                                                     try
                                                     {
-                                                        for (int tempCountF = tempattEntity[E].From.Count, F = 0; F < tempCountF; F++)
+                                                        for (int fromCount = tempattEntity[E].From.Count, F = 0; F < fromCount; F++)
                                                         {
                                                             if (tempattEntity[E].From[F] != null)
                                                             {
@@ -1653,7 +1653,7 @@ namespace MBOXtoEMLConverter
                                                 {
                                                     try
                                                     {
-                                                        for (int tempCountG = tempattEntity[E].Cc.Count, F = 0; F < tempCountG; F++)
+                                                        for (int ccCount = tempattEntity[E].Cc.Count, F = 0; F < ccCount; F++)
                                                         {
                                                             if (tempattEntity[E].Cc[F] != null)
                                                             {
@@ -1680,7 +1680,7 @@ namespace MBOXtoEMLConverter
                                                 {
                                                     try
                                                     {
-                                                        for (int tempCountH = tempattEntity[E].Bcc.Count, F = 0; F < tempCountH; F++)
+                                                        for (int bccCount = tempattEntity[E].Bcc.Count, F = 0; F < bccCount; F++)
                                                         {
                                                             if (tempattEntity[E].Bcc[F] != null)
                                                             {
@@ -1706,7 +1706,7 @@ namespace MBOXtoEMLConverter
                                                 {
                                                     try
                                                     {
-                                                        for (int tempCountI = tempattEntity[E].To.Count, F = 0; F < tempCountI; F++)
+                                                        for (int toCount = tempattEntity[E].To.Count, F = 0; F < toCount; F++)
                                                         {
                                                             if (tempattEntity[E].To[F] != null)
                                                             {
@@ -1738,7 +1738,7 @@ namespace MBOXtoEMLConverter
                                             Time = tmpmim.MainEntity.Date.ToString();
                                         }
                                         tmpheader.Att = false;
-                                        for (int tempCountA = tmpmim.Attachments.Length, v = 0; v < tempCountA; v++)
+                                        for (int attachmentCount = tmpmim.Attachments.Length, v = 0; v < attachmentCount; v++)
                                         {
                                             if (tmpmim.Attachments[v].ContentDisposition_FileName != null)
                                             {
@@ -1828,7 +1828,7 @@ namespace MBOXtoEMLConverter
                                         {
                                             try
                                             {
-                                                for (int tempCountF = tempattEntity[E].From.Count, F = 0; F < tempCountF; F++)
+                                                for (int fromCount = tempattEntity[E].From.Count, F = 0; F < fromCount; F++)
                                                 {
                                                     if (tempattEntity[E].From[F] != null)
                                                     {
@@ -1854,7 +1854,7 @@ namespace MBOXtoEMLConverter
                                         {
                                             try
                                             {
-                                                for (int tempCountG = tempattEntity[E].Cc.Count, F = 0; F < tempCountG; F++)
+                                                for (int ccCount = tempattEntity[E].Cc.Count, F = 0; F < ccCount; F++)
                                                 {
                                                     if (tempattEntity[E].Cc[F] != null)
                                                     {
@@ -1881,7 +1881,7 @@ namespace MBOXtoEMLConverter
                                         {
                                             try
                                             {
-                                                for (int tempCountH = tempattEntity[E].Bcc.Count, F = 0; F < tempCountH; F++)
+                                                for (int bccCount = tempattEntity[E].Bcc.Count, F = 0; F < bccCount; F++)
                                                 {
                                                     if (tempattEntity[E].Bcc[F] != null)
                                                     {
@@ -1907,7 +1907,7 @@ namespace MBOXtoEMLConverter
                                         {
                                             try
                                             {
-                                                for (int tempCountI = tempattEntity[E].To.Count, F = 0; F < tempCountI; F++)
+                                                for (int toCount = tempattEntity[E].To.Count, F = 0; F < toCount; F++)
                                                 {
                                                     if (tempattEntity[E].To[F] != null)
                                                     {
@@ -1954,7 +1954,7 @@ namespace MBOXtoEMLConverter
 
                                 }
                                 tmpheader.Att = false;
-                                for (int tempCountA = tmpmim.Attachments.Length, v = 0; v < tempCountA; v++)
+                                for (int attachmentCount = tmpmim.Attachments.Length, v = 0; v < attachmentCount; v++)
                                 {
                                     if (tmpmim.Attachments[v].ContentDisposition_FileName != null ||
                                         tmpmim.Attachments[v].ContentType_Name != null)
