@@ -181,10 +181,10 @@ namespace MBOXtoEMLConverter
                                                 }
                                                 try
                                                 {
-                                                    MimeEntity[] tempMessage1 = tempMessage.MimeEntities;
+                                                    MimeEntity[] entities = tempMessage.MimeEntities;
                                                     var msg = new MapiMessage();
                                                     string subject = "";
-                                                    if (tempMessage1 != null)
+                                                    if (entities != null)
                                                     {
                                                         try
                                                         {
@@ -336,10 +336,10 @@ namespace MBOXtoEMLConverter
                                                 }
                                                 try
                                                 {
-                                                    MimeEntity[] tempMessage1 = tempMessage.MimeEntities;
+                                                    MimeEntity[] entities = tempMessage.MimeEntities;
                                                     var msg = new MapiMessage();
                                                     string subject = "";
-                                                    if (tempMessage1 != null)
+                                                    if (entities != null)
                                                     {
                                                         try
                                                         {
@@ -491,10 +491,10 @@ namespace MBOXtoEMLConverter
                                                 }
                                                 try
                                                 {
-                                                    MimeEntity[] tempMessage1 = tempMessage.MimeEntities;
+                                                    MimeEntity[] entities = tempMessage.MimeEntities;
                                                     var msg = new MapiMessage();
                                                     string subject = "";
-                                                    if (tempMessage1 != null)
+                                                    if (entities != null)
                                                     {
                                                         try
                                                         {
@@ -646,10 +646,10 @@ namespace MBOXtoEMLConverter
                                                 }
                                                 try
                                                 {
-                                                    MimeEntity[] tempMessage1 = tempMessage.MimeEntities;
+                                                    MimeEntity[] entities = tempMessage.MimeEntities;
                                                     var msg = new MapiMessage();
                                                     string subject = "";
-                                                    if (tempMessage1 != null)
+                                                    if (entities != null)
                                                     {
                                                         try
                                                         {
@@ -792,22 +792,22 @@ namespace MBOXtoEMLConverter
 
         public void GetMessageHeader(Mime tempmime, MapiMessage msg)
         {
-            MimeEntity[] tempMessage1 = tempmime.MimeEntities;
-            if (tempMessage1 != null)
+            MimeEntity[] entities = tempmime.MimeEntities;
+            if (entities != null)
             {
-                for (int entityCount = tempMessage1.Length, E = 0; E < entityCount; E++)
+                for (int entityCount = entities.Length, E = 0; E < entityCount; E++)
                 {
-                    if (tempMessage1[E].From != null)
+                    if (entities[E].From != null)
                     {
                         try
                         {
-                            for (int fromCount = tempMessage1[E].From.Count, F = 0; F < fromCount; F++)
+                            for (int fromCount = entities[E].From.Count, F = 0; F < fromCount; F++)
                             {
-                                if (tempMessage1[E].From[F] != null)
+                                if (entities[E].From[F] != null)
                                 {
                                     try
                                     {
-                                        var fadd = (MailboxAddress)tempMessage1[E].From[F];
+                                        var fadd = (MailboxAddress)entities[E].From[F];
                                         if (fadd != null)
                                         {
                                             if (fadd.DisplayName != "")
@@ -827,17 +827,17 @@ namespace MBOXtoEMLConverter
                         }
                     }
 
-                    if (tempMessage1[E].Cc != null)
+                    if (entities[E].Cc != null)
                     {
                         try
                         {
-                            for (int ccCount = tempMessage1[E].Cc.Count, F = 0; F < ccCount; F++)
+                            for (int ccCount = entities[E].Cc.Count, F = 0; F < ccCount; F++)
                             {
-                                if (tempMessage1[E].Cc[F] != null)
+                                if (entities[E].Cc[F] != null)
                                 {
                                     try
                                     {
-                                        var fadd = (MailboxAddress)tempMessage1[E].Cc[F];
+                                        var fadd = (MailboxAddress)entities[E].Cc[F];
                                         if (fadd != null)
                                         {
                                             msg.Recipients.Add(fadd.EmailAddress, fadd.DisplayName, MapiRecipientType.MAPI_CC);
@@ -853,17 +853,17 @@ namespace MBOXtoEMLConverter
                         {
                         }
                     }
-                    if (tempMessage1[E].Bcc != null)
+                    if (entities[E].Bcc != null)
                     {
                         try
                         {
-                            for (int bccCount = tempMessage1[E].Bcc.Count, F = 0; F < bccCount; F++)
+                            for (int bccCount = entities[E].Bcc.Count, F = 0; F < bccCount; F++)
                             {
-                                if (tempMessage1[E].Bcc[F] != null)
+                                if (entities[E].Bcc[F] != null)
                                 {
                                     try
                                     {
-                                        var fadd = (MailboxAddress)tempMessage1[E].Bcc[F];
+                                        var fadd = (MailboxAddress)entities[E].Bcc[F];
                                         if (fadd != null)
                                         {
                                             msg.Recipients.Add(fadd.EmailAddress, fadd.DisplayName, MapiRecipientType.MAPI_BCC);
@@ -880,17 +880,17 @@ namespace MBOXtoEMLConverter
                         }
                     }
 
-                    if (tempMessage1[E].To != null)
+                    if (entities[E].To != null)
                     {
                         try
                         {
-                            for (int toCount = tempMessage1[E].To.Count, F = 0; F < toCount; F++)
+                            for (int toCount = entities[E].To.Count, F = 0; F < toCount; F++)
                             {
-                                if (tempMessage1[E].To[F] != null)
+                                if (entities[E].To[F] != null)
                                 {
                                     try
                                     {
-                                        var fadd = (MailboxAddress)tempMessage1[E].To[F];
+                                        var fadd = (MailboxAddress)entities[E].To[F];
                                         if (fadd != null)
                                         {
                                             msg.Recipients.Add(fadd.EmailAddress, fadd.DisplayName, MapiRecipientType.MAPI_TO);
@@ -906,9 +906,9 @@ namespace MBOXtoEMLConverter
                         {
                         }
                     }
-                    if (tempMessage1[E].Subject != null)
+                    if (entities[E].Subject != null)
                     {
-                        msg.Subject = tempMessage1[E].Subject;
+                        msg.Subject = entities[E].Subject;
                     }
                 }
                 var date = tempmime.MainEntity.Date;
