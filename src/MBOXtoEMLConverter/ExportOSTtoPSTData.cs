@@ -911,7 +911,6 @@ namespace MBOXtoEMLConverter
                         msg.Subject = entities[E].Subject;
                     }
                 }
-                var date = tempmime.MainEntity.Date;
                 msg.DeliveryTime = tempmime.MainEntity.Date;
                 msg.ClientSubmitTime = tempmime.MainEntity.Date;
             }
@@ -1109,8 +1108,7 @@ namespace MBOXtoEMLConverter
                                 {
                                     email = emailAndName[0];
                                     name = emailAndName[1];
-                                    string removeportion = name.Replace("'", "");
-                                    name = removeportion;
+                                    name = name.Replace("'", "");
                                     if (email == name)
                                     {
                                         mm.To.Add(new MailboxAddress(email));
@@ -1157,8 +1155,7 @@ namespace MBOXtoEMLConverter
                                     {
                                         email = emailAndName[0];
                                         name = emailAndName[1];
-                                        string removeportion = name.Replace("'", "");
-                                        name = removeportion;
+                                        name = name.Replace("'", "");
                                     }
                                     if (email == name)
                                     {
@@ -1207,8 +1204,7 @@ namespace MBOXtoEMLConverter
                                     {
                                         email = emailAndName[0];
                                         name = emailAndName[1];
-                                        string removeportion = name.Replace("'", "");
-                                        name = removeportion;
+                                        name = name.Replace("'", "");
                                     }
                                     if (email == name)
                                     {
@@ -1256,8 +1252,7 @@ namespace MBOXtoEMLConverter
                                     {
                                         email = emailAndName[0];
                                         name = emailAndName[1];
-                                        string removeportion = name.Replace("'", "");
-                                        name = removeportion;
+                                        name = name.Replace("'", "");
                                     }
                                     if (email == name)
                                     {
@@ -1608,8 +1603,7 @@ namespace MBOXtoEMLConverter
                                     try
                                     {
                                         MimeEntity[] tempattEntity = null;
-                                        Mime tmpmim = new Mime();
-                                        tmpmim = Mime.Parse(item.FullName);
+                                        Mime tmpmim = Mime.Parse(item.FullName);
                                         msgList.Add(tmpmim);
                                         clsMessageHeader tmpheader = new clsMessageHeader();
                                         string From = "";
@@ -1734,7 +1728,6 @@ namespace MBOXtoEMLConverter
                                                     subject = tempattEntity[E].Subject;
                                                 }
                                             }
-                                            var str = tmpmim.MainEntity.Date;
                                             Time = tmpmim.MainEntity.Date.ToString();
                                         }
                                         tmpheader.Att = false;
@@ -1746,7 +1739,7 @@ namespace MBOXtoEMLConverter
                                             }
                                         }
                                         tmpheader.no = _counts;
-                                        tmpheader.Date = Time.ToString();
+                                        tmpheader.Date = Time;
                                         tmpheader.From = From;
                                         tmpheader.Subject = subject;
                                         msgheaderList.Add(tmpheader);
@@ -1771,8 +1764,6 @@ namespace MBOXtoEMLConverter
                     StreamReader streamReader = File.OpenText(folderInfo.TreeNode.FullPath);
                     string line = null;
                     bool firstLine = true;
-                    long runningFileSize = 0;
-                    long fileSize = 0;
                     if (CountLabel.InvokeRequired)
                         lblProcess.Invoke(new MethodInvoker(delegate { CountLabel.Text = "Loading File:" + folderInfo.TreeNode.FullPath + ".."; }));
                     else
@@ -1807,7 +1798,7 @@ namespace MBOXtoEMLConverter
                                 string Bcc = "";
                                 string subject = "";
                                 string Time = "";
-                                Mime tmpmim = new Mime();
+                                Mime tmpmim;
                                 try
                                 {
                                     tmpmim = Mime.Parse(fullfile);
@@ -1944,10 +1935,9 @@ namespace MBOXtoEMLConverter
                                             subject = tempattEntity[E].Subject;
                                         }
                                     }
-                                    var str = tmpmim.MainEntity.Date;
                                     Time = tmpmim.MainEntity.Date.ToString();
                                     DateTime datedef = new DateTime();
-                                    if (Time.ToString() == datedef.ToString())
+                                    if (Time == datedef.ToString())
                                     {
                                         Time = GetMailDate(msg).ToString();
                                     }
@@ -1964,7 +1954,7 @@ namespace MBOXtoEMLConverter
                                 }
 
                                 tmpheader.no = _counts;
-                                tmpheader.Date = Time.ToString();
+                                tmpheader.Date = Time;
                                 tmpheader.From = From;
                                 tmpheader.Subject = subject;
                                 msgheaderList.Add(tmpheader);
@@ -1972,8 +1962,6 @@ namespace MBOXtoEMLConverter
                                     lblProcess.Invoke(new MethodInvoker(delegate { lblProcess.Text = "Loading Messages:" + subject + ".."; }));
                                 else
                                     lblProcess.Text = "Loading Messages:" + subject + "..";
-                                runningFileSize = runningFileSize + sb.Length;
-                                double percentage = 100.0 * runningFileSize / fileSize;
                                 sb.Remove(0, sb.Length);
                                 _counts++;
                                 continue;
@@ -2020,7 +2008,7 @@ namespace MBOXtoEMLConverter
             Match m = Regex.Match(str, pattern, RegexOptions.IgnoreCase);
             if (m.Success)
             {
-                string captu = m.Value.ToString();
+                string captu = m.Value;
                 DateTime dt;
                 if (DateTime.TryParse(captu, out dt))
                 {
